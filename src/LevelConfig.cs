@@ -226,15 +226,15 @@ public class LevelConfig : MonoBehaviour
 		[SerializeField]
 		public bool loadLevelFromJson(string _sLevelData, GameConfig _scrConfGame)
 		{
-				bool result = false;
-				return result;
+				Level _scrLevel = ScriptableObject.CreateInstance<Level>();
+				JsonUtility.FromJsonOverwrite(_sLevelData, _scrLevel);
+				return loadLevelFromAssetData(_scrLevel, _scrConfGame);
 		}
 
 		[SerializeField]
 		public bool loadLevelFromFile(string _sLevelData, GameConfig _scrConfGame)
 		{
-				bool result = false;
-				return result;
+				return loadLevelFromJson(System.IO.File.ReadAllText(_sLevelData), _scrConfGame);
 		}
 
 		private bool isBlankTile(int _type)

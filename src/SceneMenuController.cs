@@ -304,13 +304,11 @@ public class SceneMenuController : MonoBehaviour
 
 	private void clickLevelItem(tk2dUIItem _pressedItem)
 	{
-		// The scene is set before the path check, so on a "NaN" result the back key still acts as
-		// in quick view while the level list stays open.
-		setScene(Scene._eQuickView);
 		_sLevelPath = _pressedItem.GetComponent<ButtonLevelController>().LevelClick();
 		// "NaN" is the value LevelClick returns for a level that cannot be opened; nothing else
 		// changes.
 		if (_sLevelPath.Equals("NaN")) return;
+		setScene(Scene._eQuickView);
 		_scrLevelController.Deactivate();
 
 		_scrViewController.ShowView(TmpData._iLevelId,TmpData._iEarnedStars);
