@@ -423,6 +423,7 @@ public class SceneMenuController : MonoBehaviour
 
 	public void hideWindowTutorial()
 	{
+		setScene(Scene._eGamePlay);
 		_scrGameController.hideRules();
 	}
 	#endregion

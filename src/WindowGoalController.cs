@@ -28,8 +28,7 @@ public class WindowGoalController : MonoBehaviour
     }
 
     /// <summary>
-    /// Deactivates once hidden and the hide animation ends; Hide here never sets _bHided, so that
-    /// happens only if something else sets it.
+    /// Deactivates once hidden and the hide animation ends.
     /// </summary>
     private void Update()
     {
@@ -63,6 +62,7 @@ public class WindowGoalController : MonoBehaviour
 
     public void Hide()
     {
+        _bHided = true;
         _collider.enabled = false;
         _animation.clip = _hide;
         _animation.Play();
