@@ -165,6 +165,8 @@ public class SceneGameController : MonoBehaviour
 	{
 		// Counters are cleared before the game restarts so the level is read into a clean state.
 		resetVar();
+		// The clock waits behind the goal window again, as on the first play; hideGoal starts it.
+		_eGameState = GameState.init;
 		_game.restart();
 		_configLevel = _game.getLevelProp();
 		

@@ -1,0 +1,112 @@
+// The end window: a won level saves its best score, unlocks the next level and shows its stars; a
+// time level whose clock runs out shows the lose window, and Retry starts it afresh.
+using System.Globalization;
+using UnityEngine;
+using Xunit;
+
+public class EndWindowTests
+{
+	static string screen()
+	{
+		return Host.show().Split('\n')[0];
+	}
+
+	/// <summary>The jewel types on the board; holes and empty cells get distinct negative numbers.</summary>
+	static int[,] types()
+	{
+		Game g = Play.game();
+		Jewel[,] j = g.getAllJewels();
+		int w = j.GetLength(0), h = j.GetLength(1);
+		var t = new int[w, h];
+		for (int x = 0; x < w; x++)
+			for (int y = 0; y < h; y++)
+				t[x, y] = g.isPossibleGamePosition(x, y) && j[x, y] != null && j[x, y].isEnable() && j[x, y]._iType < 100
+					? j[x, y]._iType : -1 - x - y * w;
+		return t;
+	}
+
+	static bool hasRun(int[,] t)
+	{
+		int w = t.GetLength(0), h = t.GetLength(1);
+		for (int x = 0; x < w; x++)
+			for (int y = 0; y < h; y++)
+				if ((x + 2 < w && t[x + 1, y] == t[x, y] && t[x + 2, y] == t[x, y])
+					|| (y + 2 < h && t[x, y + 1] == t[x, y] && t[x, y + 2] == t[x, y])) return true;
+		return false;
+	}
+
+	/// <summary>Swipes the first jewel whose swap with its right or upper neighbour makes a match.</summary>
+	static bool swipeAMatch()
+	{
+		int[,] t = types();
+		for (int y = 0; y < t.GetLength(1); y++)
+			for (int x = 0; x < t.GetLength(0); x++)
+				for (int up = 0; up < 2; up++)
+				{
+					int x2 = x + 1 - up, y2 = y + up;
+					if (x2 >= t.GetLength(0) || y2 >= t.GetLength(1) || t[x, y] < 0 || t[x2, y2] < 0) continue;
+					(t[x, y], t[x2, y2]) = (t[x2, y2], t[x, y]);
+					bool match = hasRun(t);
+					(t[x, y], t[x2, y2]) = (t[x2, y2], t[x, y]);
+					if (!match) continue;
+					Assert.True(Host.swipe(x, y, up == 1 ? "up" : "right"), Host.LastError);
+					Play.settle();
+					return true;
+				}
+		return false;
+	}
+
+	[Fact]
+	public void WonLevelSavesTheBestScoreUnlocksTheNextAndShowsItsStars()
+	{
+		Play.start(seed: 1);
+		Play.level(1);
+		SceneGameController game = Play.controller();
+		while (game.getRemainingMoves() > 0) Assert.True(swipeAMatch(), "no swap makes a match");
+		for (int i = 0; i < 60 && screen() != "screens: end window"; i++) Host.wait(0.5f);
+		Host.wait(3f); // the score rolls up and the stars come in one by one
+		int score = game.getScore();
+		string shown = score.ToString("#,0", CultureInfo.InvariantCulture);
+		string s = Host.show();
+		Assert.StartsWith("screens: end window", s);
+		Assert.Contains("WinLevelNum: Level 1", s);
+		Assert.Contains("WinTitle: You win!", s);
+		Assert.Contains("WinScore: " + shown, s);
+		Assert.Contains("WinBest: " + shown, s);
+		Assert.True(score >= 4500, "score " + score);
+		Assert.Contains("stars: 3", s);
+		Assert.Equal(score, PlayerPrefs.GetInt("level1"));
+		Assert.Equal(1, PlayerPrefs.GetInt("level2"));
+		Play.click("BtnEndLevels");
+		Assert.Contains("levels: 1 stars 3, 2 stars 0, 3 locked", Host.show());
+		Assert.Equal("", Play.errors());
+	}
+
+	[Fact]
+	public void TimeLevelEndsWhenTheTimeIsUpWithTheLoseWindowAndRetryStartsAfresh()
+	{
+		Play.start();
+		PlayerPrefs.SetInt("level2", 1);
+		Play.level(2);
+		Host.wait(57f);
+		Assert.Equal("screens: game", screen());
+		Assert.Equal("2", Play.label("TimeLeft"));
+		Host.wait(2f);
+		string s = Host.show();
+		Assert.StartsWith("screens: end window", s);
+		Assert.Contains("LoseLevelNum: Level 2", s);
+		Assert.Contains("LoseTitle: Try again", s);
+		Assert.Contains("LoseScore: 0", s);
+		Assert.Contains("LoseTimeText: Time's up!", s);
+		Assert.Contains("stars: 0", s);
+		Assert.Equal(1, PlayerPrefs.GetInt("level2"));
+		Assert.Equal(0, PlayerPrefs.GetInt("level3"));
+		Play.click("BtnEndRetry");
+		Host.wait(2f); // the clock waits behind the goal window
+		Assert.Contains("level 2 (time): score 0, time 60;", Host.show());
+		Play.click("WindowGoal");
+		Play.settle();
+		Assert.Equal("screens: game", screen());
+		Assert.Equal("", Play.errors());
+	}
+}

@@ -1,0 +1,61 @@
+// The level list and the quick view: locks and stars from the saved scores, opening a level's
+// quick view, and the ways back.
+using UnityEngine;
+using Xunit;
+
+public class LevelListTests
+{
+	static string screen()
+	{
+		return Host.show().Split('\n')[0];
+	}
+
+	static void key(string name)
+	{
+		Assert.True(Host.key(name), Host.LastError);
+		Host.wait(0.5f);
+	}
+
+	[Fact]
+	public void LevelListShowsLocksAndStarsFromSavedScoresAndGoesBackToTheMenu()
+	{
+		Play.start();
+		PlayerPrefs.SetInt("level1", 4500); // level 1: 1500/3000/4500
+		PlayerPrefs.SetInt("level2", 1);    // unlocked, no score
+		PlayerPrefs.SetInt("level3", 1500); // level 3: 500/1500/2500
+		PlayerPrefs.SetInt("level4", 300);  // level 4: 300/1200/2400
+		Play.click("1.BtnPlay");
+		Assert.Contains("levels: 1 stars 3, 2 stars 0, 3 stars 2, 4 stars 1, 5 locked", Host.show());
+		Play.click("BtnLevelsBack");
+		Assert.Equal("screens: menu", screen());
+		Host.wait(1f);
+		Play.click("1.BtnPlay");
+		key("Escape");
+		Assert.Equal("screens: menu", screen());
+		Assert.Equal("", Play.errors());
+	}
+
+	[Fact]
+	public void QuickViewOpensOnlyUnlockedLevelsAndBackReturnsOneScreen()
+	{
+		Play.start();
+		PlayerPrefs.SetInt("level1", 3000);
+		Play.click("1.BtnPlay");
+		Play.click("BtnLevel1");
+		string s = Host.show();
+		Assert.StartsWith("screens: quick view", s);
+		Assert.Contains("QuickLevelNum: Level 1", s);
+		Assert.Contains("stars: 2", s);
+		key("Escape");
+		Assert.Equal("screens: level list", screen());
+		Play.click("BtnLevel1");
+		Play.click("BtnQuickClose");
+		Assert.Equal("screens: level list", screen());
+		// A locked level does not open, and the back key still leaves the list in one press.
+		Play.click("BtnLevel2");
+		Assert.Equal("screens: level list", screen());
+		key("Escape");
+		Assert.Equal("screens: menu", screen());
+		Assert.Equal("", Play.errors());
+	}
+}
