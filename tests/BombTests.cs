@@ -1,0 +1,71 @@
+// Bombs on level 6: each kind made by its match, then set off; the camera shakes on an explosion.
+using System.Linq;
+using Xunit;
+
+public class BombTests
+{
+	[Fact]
+	public void FourInARowMakesAClassicBombThatClearsItsArea()
+	{
+		Board.open(6);
+		Board.swipe(1, 4, "down");                  // row 3: 0 _ 0 0 → four 0s
+		Play.settle();
+		Assert.Equal("0C", Board.cell(1, 3));
+		// A 0 brought under the bomb's column matches it again: its 3×3 area goes with the line.
+		var cleared = Board.swipeAndClear(0, 2, "right");
+		Assert.Equal(Board.cells((0, 2), (1, 2), (2, 2), (0, 3), (1, 3), (2, 3), (0, 4), (1, 4), (2, 4), (1, 1)), cleared);
+		Assert.Equal("", Play.errors());
+	}
+
+	[Fact]
+	public void LShapeMakesACrossBombThatClearsItsRowAndColumn()
+	{
+		Board.open(6, seed: 2);                    // its refill makes no further line
+		Board.swipe(5, 2, "left");                  // corner of 1 1 _ across and 1 1 down
+		Play.settle();
+		Assert.Equal("1X", Board.cell(4, 0));     // the bomb fell into the cleared arm
+		var cleared = Board.swipeAndClear(5, 1, "left");
+		var rowAndColumn = Enumerable.Range(0, 6).Select(x => (x, 0))
+			.Concat(Enumerable.Range(0, 7).Select(y => (4, y))).ToHashSet();
+		Assert.Equal(rowAndColumn, cleared);
+		Assert.Equal("", Play.errors());
+	}
+
+	[Fact]
+	public void FiveInARowMakesASpectrumThatClearsEveryJewelOfTheSwappedColour()
+	{
+		Board.open(6);
+		Board.swipe(2, 4, "up");                    // row 5: 2 2 _ 2 2
+		Play.settle();
+		Assert.Equal("*S", Board.cell(2, 5));
+		Assert.Equal("3", Board.cell(2, 4));
+		var threes = Board.ofType(3);
+		Assert.True(threes.Count >= 5);
+		// Swapped with the 3 below it, a fireball flies to every 3; the spectrum goes too.
+		Board.swipe(2, 5, "down");
+		UnityEngine.Transform fireballs = Play.game()._gameObjects._goFireballContainer.transform;
+		int flying() { return Enumerable.Range(0, fireballs.childCount).Count(i => fireballs.GetChild(i).gameObject.activeSelf); }
+		Assert.True(Board.until(() => flying() > 0, 60));
+		Assert.Equal(threes.Count, flying());
+		Assert.True(Board.until(() => Board.empties().Count > 0, 60));
+		threes.Add((2, 5));
+		Assert.Equal(threes, Board.empties());
+		Assert.Empty(Board.ofType(3));
+		Assert.Equal("", Play.errors());
+	}
+
+	[Fact]
+	public void CameraShakesWhileABombExplodesAndComesBack()
+	{
+		Board.open(6);
+		UnityEngine.Transform camera = Host.Scene.Camera.transform;
+		UnityEngine.Vector3 home = camera.position;
+		Board.swipe(3, 6, "left");                  // row 6: 1 1C 1 → the classic bomb goes off
+		bool moved = Board.until(() => camera.position != home, 60);
+		Assert.True(moved, "the camera did not move");
+		Assert.Equal("_", Board.cell(1, 6));      // while the bomb explodes
+		Play.settle();
+		Assert.Equal(home, camera.position);
+		Assert.Equal("", Play.errors());
+	}
+}
