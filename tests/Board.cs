@@ -85,15 +85,6 @@ static class Board
 
 	public static bool shows(string what) { return Host.show().Contains(what); }
 
-	/// <summary>Sets a private field of the game's own code (rule tests).</summary>
-	public static void set(object target, string name, object value)
-	{
-		const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-		FieldInfo f = target.GetType().GetField(name, all);
-		if (f != null) { f.SetValue(target, value); return; }
-		target.GetType().GetProperty(name, all).SetValue(target, value);
-	}
-
 	/// <summary>
 	/// Rule tests: every jewel gets colour (x + 2y) % 5 (no line and no possible move on any
 	/// board size), no bonus, no multiplier; then the given cells get colour 9.
@@ -112,5 +103,30 @@ static class Board
 		foreach (var (x, y) in nines) j[x, y]._iType = 9;
 		((System.Collections.ArrayList)Play.field(Play.game(), "_alJewelToDestroy")).Clear();
 		return j;
+	}
+
+	/// <summary>The jewel types on the board; holes and empty cells get distinct negative numbers.</summary>
+	public static int[,] types()
+	{
+		Game g = Play.game();
+		Jewel[,] j = g.getAllJewels();
+		int w = j.GetLength(0), h = j.GetLength(1);
+		var t = new int[w, h];
+		for (int x = 0; x < w; x++)
+			for (int y = 0; y < h; y++)
+				t[x, y] = g.isPossibleGamePosition(x, y) && j[x, y] != null && j[x, y].isEnable() && j[x, y]._iType < 100
+					? j[x, y]._iType : -1 - x - y * w;
+		return t;
+	}
+
+	/// <summary>Whether three equal types stand in a row or a column.</summary>
+	public static bool hasRun(int[,] t)
+	{
+		int w = t.GetLength(0), h = t.GetLength(1);
+		for (int x = 0; x < w; x++)
+			for (int y = 0; y < h; y++)
+				if ((x + 2 < w && t[x + 1, y] == t[x, y] && t[x + 2, y] == t[x, y])
+					|| (y + 2 < h && t[x, y + 1] == t[x, y] && t[x, y + 2] == t[x, y])) return true;
+		return false;
 	}
 }

@@ -84,9 +84,9 @@ public class BoardRuleTests
 		Play.game().getAllJewels()[1, 6]._iBonus = 0;   // no bomb left, so no happy moment in moves mode
 		string end(string check, int score, int moves)
 		{
-			Board.set(c, "_eGameState", SceneGameController.GameState.play);
-			Board.set(c, "_iScore", score);
-			Board.set(c, "_iMoves", moves);
+			Play.set(c, "_eGameState", SceneGameController.GameState.play);
+			Play.set(c, "_iScore", score);
+			Play.set(c, "_iMoves", moves);
 			Play.call(c, check);
 			return Play.field(c, "_eGameState") + " " + Play.field(c, "_iEarnedStars");
 		}
@@ -179,7 +179,7 @@ public class BoardRuleTests
 		LevelConfig level = game.getLevelProp();
 		level._iMoves = 7;
 		level._iDownfallObjCount = 2;
-		Board.set(c, "_bDownfallObjWasDefined", false);
+		Play.set(c, "_bDownfallObjWasDefined", false);
 		Play.call(c, "setGameProperty");
 		Assert.Equal(3, Play.field(c, "_iStepsPerDownfall"));   // 7 / 2
 		Assert.False(game.isEnableAddDownfall());                // 7 is no multiple of 3

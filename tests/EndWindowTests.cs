@@ -6,39 +6,10 @@ using Xunit;
 
 public class EndWindowTests
 {
-	static string screen()
-	{
-		return Host.show().Split('\n')[0];
-	}
-
-	/// <summary>The jewel types on the board; holes and empty cells get distinct negative numbers.</summary>
-	static int[,] types()
-	{
-		Game g = Play.game();
-		Jewel[,] j = g.getAllJewels();
-		int w = j.GetLength(0), h = j.GetLength(1);
-		var t = new int[w, h];
-		for (int x = 0; x < w; x++)
-			for (int y = 0; y < h; y++)
-				t[x, y] = g.isPossibleGamePosition(x, y) && j[x, y] != null && j[x, y].isEnable() && j[x, y]._iType < 100
-					? j[x, y]._iType : -1 - x - y * w;
-		return t;
-	}
-
-	static bool hasRun(int[,] t)
-	{
-		int w = t.GetLength(0), h = t.GetLength(1);
-		for (int x = 0; x < w; x++)
-			for (int y = 0; y < h; y++)
-				if ((x + 2 < w && t[x + 1, y] == t[x, y] && t[x + 2, y] == t[x, y])
-					|| (y + 2 < h && t[x, y + 1] == t[x, y] && t[x, y + 2] == t[x, y])) return true;
-		return false;
-	}
-
 	/// <summary>Swipes the first jewel whose swap with its right or upper neighbour makes a match.</summary>
 	static bool swipeAMatch()
 	{
-		int[,] t = types();
+		int[,] t = Board.types();
 		for (int y = 0; y < t.GetLength(1); y++)
 			for (int x = 0; x < t.GetLength(0); x++)
 				for (int up = 0; up < 2; up++)
@@ -46,7 +17,7 @@ public class EndWindowTests
 					int x2 = x + 1 - up, y2 = y + up;
 					if (x2 >= t.GetLength(0) || y2 >= t.GetLength(1) || t[x, y] < 0 || t[x2, y2] < 0) continue;
 					(t[x, y], t[x2, y2]) = (t[x2, y2], t[x, y]);
-					bool match = hasRun(t);
+					bool match = Board.hasRun(t);
 					(t[x, y], t[x2, y2]) = (t[x2, y2], t[x, y]);
 					if (!match) continue;
 					Assert.True(Host.swipe(x, y, up == 1 ? "up" : "right"), Host.LastError);
@@ -63,7 +34,7 @@ public class EndWindowTests
 		Play.level(1);
 		SceneGameController game = Play.controller();
 		while (game.getRemainingMoves() > 0) Assert.True(swipeAMatch(), "no swap makes a match");
-		for (int i = 0; i < 60 && screen() != "screens: end window"; i++) Host.wait(0.5f);
+		for (int i = 0; i < 60 && Play.screen() != "screens: end window"; i++) Host.wait(0.5f);
 		Host.wait(3f); // the score rolls up and the stars come in one by one
 		int score = game.getScore();
 		string shown = score.ToString("#,0", CultureInfo.InvariantCulture);
@@ -89,7 +60,7 @@ public class EndWindowTests
 		PlayerPrefs.SetInt("level2", 1);
 		Play.level(2);
 		Host.wait(57f);
-		Assert.Equal("screens: game", screen());
+		Assert.Equal("screens: game", Play.screen());
 		Assert.Equal("2", Play.label("TimeLeft"));
 		Host.wait(2f);
 		string s = Host.show();
@@ -106,7 +77,7 @@ public class EndWindowTests
 		Assert.Contains("level 2 (time): score 0, time 60;", Host.show());
 		Play.click("WindowGoal");
 		Play.settle();
-		Assert.Equal("screens: game", screen());
+		Assert.Equal("screens: game", Play.screen());
 		Assert.Equal("", Play.errors());
 	}
 }

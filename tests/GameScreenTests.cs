@@ -4,33 +4,6 @@ using Xunit;
 
 public class GameScreenTests
 {
-	static string screen()
-	{
-		return Host.show().Split('\n')[0];
-	}
-
-	static void key(string name)
-	{
-		Assert.True(Host.key(name), Host.LastError);
-		Host.wait(0.5f);
-	}
-
-	/// <summary>The first run of three equal jewel types in a row or column of the board, or null.</summary>
-	static string firstRun()
-	{
-		Jewel[,] j = Play.game().getAllJewels();
-		for (int x = 0; x < j.GetLength(0); x++)
-			for (int y = 0; y < j.GetLength(1); y++)
-				foreach (var (dx, dy) in new[] { (1, 0), (0, 1) })
-				{
-					int n = 0;
-					while (n < 3 && x + n * dx < j.GetLength(0) && y + n * dy < j.GetLength(1) && Play.game().isPossibleGamePosition(x + n * dx, y + n * dy)
-						&& j[x + n * dx, y + n * dy] != null && j[x + n * dx, y + n * dy]._iType == j[x, y]._iType) n++;
-					if (n == 3) return "type " + j[x, y]._iType + " from " + x + "," + y;
-				}
-		return null;
-	}
-
 	[Fact]
 	public void EachModeShowsItsGoalAndRulesAndStartsWithoutAMatch()
 	{
@@ -47,9 +20,9 @@ public class GameScreenTests
 			Play.click("1.BtnPlay");
 			Play.click("BtnLevel" + n);
 			Play.click("BtnQuickPlay");
-			Assert.Equal("screens: game, goal window", screen());
+			Assert.Equal("screens: game, goal window", Play.screen());
 			Assert.Equal(texts[n - 1, 0], Play.label("GoalText"));
-			Assert.Null(firstRun());
+			Assert.False(Board.hasRun(Board.types()));
 			Play.click("WindowGoal");
 			Play.settle();
 			Play.click("BtnRules");
@@ -75,8 +48,8 @@ public class GameScreenTests
 		Assert.Contains("buttons: BtnRules BtnPause\n", s);
 		Assert.Contains("board (row numbers at left, column numbers on top):", s);
 		// Play goes on: the back key now opens the pause menu.
-		key("Escape");
-		Assert.Equal("screens: pause", screen());
+		Play.key("Escape");
+		Assert.Equal("screens: pause", Play.screen());
 		Assert.Equal("", Play.errors());
 	}
 
@@ -87,21 +60,21 @@ public class GameScreenTests
 		PlayerPrefs.SetInt("level2", 1);
 		Play.level(2);
 		int time = int.Parse(Play.label("TimeLeft"));
-		key("Escape");
-		Assert.Equal("screens: pause", screen());
+		Play.key("Escape");
+		Assert.Equal("screens: pause", Play.screen());
 		Host.wait(5f);
-		key("Escape");
-		Assert.Equal("screens: game", screen());
+		Play.key("Escape");
+		Assert.Equal("screens: game", Play.screen());
 		Play.click("BtnPause");
-		Assert.Equal("screens: pause", screen());
+		Assert.Equal("screens: pause", Play.screen());
 		Host.wait(5f);
 		Play.click("BtnResume");
-		Assert.Equal("screens: game", screen());
+		Assert.Equal("screens: game", Play.screen());
 		Host.pause();
 		Host.wait(5f);
 		Host.resume();
 		Host.wait(0.5f);
-		Assert.Equal("screens: pause", screen());
+		Assert.Equal("screens: pause", Play.screen());
 		Play.click("BtnResume");
 		// 15 s paused, about 2 s played.
 		Assert.InRange(time - int.Parse(Play.label("TimeLeft")), 0, 2);
@@ -127,7 +100,7 @@ public class GameScreenTests
 		Play.settle();
 		Assert.Equal("0", Play.label("Score"));
 		Assert.Equal("20", Play.label("MovesLeft"));
-		Assert.Null(firstRun());
+		Assert.False(Board.hasRun(Board.types()));
 		Assert.Equal("", Play.errors());
 	}
 

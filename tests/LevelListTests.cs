@@ -5,17 +5,6 @@ using Xunit;
 
 public class LevelListTests
 {
-	static string screen()
-	{
-		return Host.show().Split('\n')[0];
-	}
-
-	static void key(string name)
-	{
-		Assert.True(Host.key(name), Host.LastError);
-		Host.wait(0.5f);
-	}
-
 	[Fact]
 	public void LevelListShowsLocksAndStarsFromSavedScoresAndGoesBackToTheMenu()
 	{
@@ -27,11 +16,11 @@ public class LevelListTests
 		Play.click("1.BtnPlay");
 		Assert.Contains("levels: 1 stars 3, 2 stars 0, 3 stars 2, 4 stars 1, 5 locked", Host.show());
 		Play.click("BtnLevelsBack");
-		Assert.Equal("screens: menu", screen());
+		Assert.Equal("screens: menu", Play.screen());
 		Host.wait(1f);
 		Play.click("1.BtnPlay");
-		key("Escape");
-		Assert.Equal("screens: menu", screen());
+		Play.key("Escape");
+		Assert.Equal("screens: menu", Play.screen());
 		Assert.Equal("", Play.errors());
 	}
 
@@ -46,16 +35,16 @@ public class LevelListTests
 		Assert.StartsWith("screens: quick view", s);
 		Assert.Contains("QuickLevelNum: Level 1", s);
 		Assert.Contains("stars: 2", s);
-		key("Escape");
-		Assert.Equal("screens: level list", screen());
+		Play.key("Escape");
+		Assert.Equal("screens: level list", Play.screen());
 		Play.click("BtnLevel1");
 		Play.click("BtnQuickClose");
-		Assert.Equal("screens: level list", screen());
+		Assert.Equal("screens: level list", Play.screen());
 		// A locked level does not open, and the back key still leaves the list in one press.
 		Play.click("BtnLevel2");
-		Assert.Equal("screens: level list", screen());
-		key("Escape");
-		Assert.Equal("screens: menu", screen());
+		Assert.Equal("screens: level list", Play.screen());
+		Play.key("Escape");
+		Assert.Equal("screens: menu", Play.screen());
 		Assert.Equal("", Play.errors());
 	}
 }

@@ -7,17 +7,6 @@ using Xunit;
 
 public class MenuTests
 {
-	static string screen()
-	{
-		return Host.show().Split('\n')[0];
-	}
-
-	static void key(string name)
-	{
-		Assert.True(Host.key(name), Host.LastError);
-		Host.wait(0.5f);
-	}
-
 	static string soundIcon()
 	{
 		ButtonController b = GameObject.Find("3.BtnSounds").GetComponent<ButtonController>();
@@ -54,22 +43,22 @@ public class MenuTests
 		Assert.Contains("InstControls: Swipe a jewel to swap it with its neighbour.", s);
 		Assert.DoesNotContain("~", s);
 		Play.click("BtnInstBack");
-		Assert.Equal("screens: menu", screen());
+		Assert.Equal("screens: menu", Play.screen());
 		Host.wait(1f);
 		Play.click("2.BtnInstructions");
-		key("Escape");
-		Assert.Equal("screens: menu", screen());
+		Play.key("Escape");
+		Assert.Equal("screens: menu", Play.screen());
 		Host.wait(1f);
 
 		Play.level(1);
 		Play.click("BtnPause");
 		Play.click("BtnPauseInstructions");
-		Assert.Equal("screens: instructions", screen());
+		Assert.Equal("screens: instructions", Play.screen());
 		Play.click("BtnInstBack");
-		Assert.Equal("screens: pause", screen());
+		Assert.Equal("screens: pause", Play.screen());
 		// Back in the pause menu, the back key resumes the level.
-		key("Escape");
-		Assert.Equal("screens: game", screen());
+		Play.key("Escape");
+		Assert.Equal("screens: game", Play.screen());
 		Assert.Equal("", Play.errors());
 	}
 
@@ -83,7 +72,7 @@ public class MenuTests
 		Host.wait(1f);
 		Assert.StartsWith("screens: menu\nbuttons: 1.BtnPlay 2.BtnInstructions 3.BtnSounds 4.BtnAbout 5.BtnQuit", Host.show());
 		Play.click("4.BtnAbout");
-		key("Escape");
+		Play.key("Escape");
 		Host.wait(1f);
 		Assert.StartsWith("screens: menu\nbuttons: 1.BtnPlay 2.BtnInstructions 3.BtnSounds 4.BtnAbout 5.BtnQuit", Host.show());
 		Assert.Equal("", Play.errors());

@@ -80,6 +80,28 @@ public static class Play
 		return get<EasyFontTextMesh>(objectName).Text;
 	}
 
+	/// <summary>The first line of show: which screens are active.</summary>
+	public static string screen()
+	{
+		return Host.show().Split('\n')[0];
+	}
+
+	/// <summary>Presses a key, then waits half a second.</summary>
+	public static void key(string name)
+	{
+		Assert.True(Host.key(name), Host.LastError);
+		Host.wait(0.5f);
+	}
+
+	/// <summary>Sets a private field or property of the game's own code (rule tests).</summary>
+	public static void set(object target, string name, object value)
+	{
+		const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+		FieldInfo f = target.GetType().GetField(name, all);
+		if (f != null) { f.SetValue(target, value); return; }
+		target.GetType().GetProperty(name, all).SetValue(target, value);
+	}
+
 	/// <summary>A private field or property of the game's own code, for the rules' inner state.</summary>
 	public static object field(object target, string name)
 	{

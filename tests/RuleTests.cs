@@ -7,11 +7,6 @@ using Xunit;
 
 public class RuleTests
 {
-	static void set(object target, string name, object value)
-	{
-		target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-	}
-
 	static ButtonLevelController levelButton()
 	{
 		return Host.Scene.Levels.transform.GetChild(0).GetComponent<ButtonLevelController>();
@@ -22,28 +17,28 @@ public class RuleTests
 	{
 		Play.start();
 		ButtonLevelController button = levelButton();
-		set(button, "_iLevel", 2);
+		Play.set(button, "_iLevel", 2);
 		foreach (var (score, stars) in new[] { (99, 0), (100, 1), (199, 1), (200, 2), (299, 2), (300, 3) })
 		{
-			set(button, "_iScore", score);
+			Play.set(button, "_iScore", score);
 			Play.call(button, "prepareLevelStars", 100, 200, 300);
 			Assert.Equal(stars, Play.field(button, "_iEarnedStar"));
 			Assert.Equal(score, Play.field(button, "_iScore"));
 		}
 		Assert.Equal(0, PlayerPrefs.GetInt("level2"));
-		set(button, "_iLevel", 1);
-		set(button, "_iScore", 99);
+		Play.set(button, "_iLevel", 1);
+		Play.set(button, "_iScore", 99);
 		Play.call(button, "prepareLevelStars", 100, 200, 300);
 		Assert.Equal((0, 1, 1), ((int)Play.field(button, "_iEarnedStar"), (int)Play.field(button, "_iScore"), PlayerPrefs.GetInt("level1")));
-		set(button, "_iScore", 100);
+		Play.set(button, "_iScore", 100);
 		Play.call(button, "prepareLevelStars", 100, 200, 300);
 		Assert.Equal((1, 100, 1), ((int)Play.field(button, "_iEarnedStar"), (int)Play.field(button, "_iScore"), PlayerPrefs.GetInt("level1")));
 
 		SceneGameController game = Host.Scene.GameScene.GetComponent<SceneGameController>();
-		set(game, "_configLevel", GameObject.Find("ConfigManager").GetComponent<ConfigManager>().loadLevelWithPath("1/levels1"));
+		Play.set(game, "_configLevel", GameObject.Find("ConfigManager").GetComponent<ConfigManager>().loadLevelWithPath("1/levels1"));
 		foreach (var (score, stars) in new[] { (1499, 0), (1500, 1), (2999, 1), (3000, 2), (4499, 2), (4500, 3) })
 		{
-			set(game, "_iScore", score);
+			Play.set(game, "_iScore", score);
 			Assert.Equal(stars, game.getEarnedStar());
 		}
 	}
@@ -57,9 +52,9 @@ public class RuleTests
 			Assert.Equal(text, Play.call(end, "prepareScore", value));
 
 		// An even remainder moves half, an odd one moves one: 100 shows 50, 75, 76, 88, 94, 97, 98, 99, 100.
-		set(end, "_bWinLvl", false);
-		set(end, "_iScore", 0);
-		set(end, "_iScoreTmp", 100);
+		Play.set(end, "_bWinLvl", false);
+		Play.set(end, "_iScore", 0);
+		Play.set(end, "_iScoreTmp", 100);
 		var shown = new List<int>();
 		for (int i = 0; i < 12; i++)
 		{
@@ -67,8 +62,8 @@ public class RuleTests
 			if (shown.Count == 0 || shown[shown.Count - 1] != (int)Play.field(end, "_iScore")) shown.Add((int)Play.field(end, "_iScore"));
 		}
 		Assert.Equal(new[] { 50, 75, 76, 88, 94, 97, 98, 99, 100 }, shown);
-		set(end, "_iScore", 0);
-		set(end, "_iScoreTmp", 1234567);
+		Play.set(end, "_iScore", 0);
+		Play.set(end, "_iScoreTmp", 1234567);
 		for (int i = 0; i < 100; i++) Play.call(end, "updateScore");
 		Assert.Equal((1234567, 0), ((int)Play.field(end, "_iScore"), (int)Play.field(end, "_iScoreTmp")));
 		Assert.Equal("1,234,567", ((EasyFontTextMesh)Play.field(end, "_fntWindowLoseScoreNumber")).Text);
@@ -97,7 +92,7 @@ public class RuleTests
 		ButtonLevelController button = levelButton();
 		foreach (var (level, stage) in new[] { (1, "1"), (20, "1"), (21, "2"), (40, "2"), (41, "3") })
 		{
-			set(button, "_iLevel", level);
+			Play.set(button, "_iLevel", level);
 			Assert.Equal(stage, Play.call(button, "getStage"));
 			Assert.Equal(stage + "/levels" + level, Play.call(button, "getSelectedLevel"));
 		}

@@ -93,8 +93,6 @@ public static class SceneBuilder
 		GameScreen.Build(r);
 		MenuScreens.BuildPause(r);
 		EndWindow.Build(r);
-		r.Loading = Kit.Obj("9.SceneLoading", null);
-		r.Loading.SetActive(false);
 
 		smc._music = new MusicInfo
 		{
@@ -112,20 +110,10 @@ public static class SceneBuilder
 		smc._goSceneLevels = r.Levels;
 		smc._goSceneQuickView = r.QuickView;
 		smc._goSceneGameOver = r.EndWindow;
-		smc._goSceneLoading = r.Loading;
 		smc._goSceneInstruction = r.Instructions;
 		smc._goSceneAbout = r.About;
 		smc._goScenePause = r.Pause;
 		smc._goMenuBtns = r.MenuButtons;
-		smc._goInst = Children(r.Instructions);
-		smc._goAbout = Children(r.About);
 		return r;
-	}
-
-	static GameObject[] Children(GameObject go)
-	{
-		GameObject[] all = new GameObject[go.transform.childCount];
-		for (int i = 0; i < all.Length; i++) all[i] = go.transform.GetChild(i).gameObject;
-		return all;
 	}
 }

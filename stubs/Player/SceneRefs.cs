@@ -14,7 +14,6 @@ public class SceneRefs
 	public GameObject QuickView;
 	public GameObject Instructions;
 	public GameObject About;
-	public GameObject Loading;
 	public GameObject GameScene;
 	public GameObject Board;
 	public GameObject GoalWindow;

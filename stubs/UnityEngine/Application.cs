@@ -8,25 +8,25 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        OSXWebPlayer = 3,
-        WindowsWebPlayer = 5,
-        WindowsEditor = 7,
-        LinuxPlayer = 13
+        OSXEditor,
+        OSXPlayer,
+        WindowsPlayer,
+        OSXWebPlayer,
+        WindowsWebPlayer,
+        WindowsEditor,
+        LinuxPlayer
     }
 
     public enum SystemLanguage
     {
-        Dutch = 6,
-        English = 10,
-        French = 14,
-        German = 15,
-        Italian = 21,
-        Portuguese = 28,
-        Slovak = 31,
-        Spanish = 34
+        Dutch,
+        English,
+        French,
+        German,
+        Italian,
+        Portuguese,
+        Slovak,
+        Spanish
     }
 
     public static class Application
