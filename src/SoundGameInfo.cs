@@ -1,7 +1,7 @@
 using System;
 
 /// <summary>
-/// Sound group of the game scene; nothing reads it yet.
+/// Sound group of the game scene; nothing reads it.
 /// </summary>
 [Serializable]
 public class SoundGameInfo

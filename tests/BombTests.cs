@@ -1,4 +1,7 @@
 // Bombs on level 6: each kind made by its match, then set off; the camera shakes on an explosion.
+// Bomb pairs on level 11 (8×8): a classic pair top left, a cross pair bottom right, a classic above
+// a cross in column 4, two spectrum jewels at the left of row 4; two bombs swapped go off together.
+using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
@@ -66,6 +69,31 @@ public class BombTests
 		Assert.Equal("_", Board.cell(1, 6));      // while the bomb explodes
 		Play.settle();
 		Assert.Equal(home, camera.position);
+		Assert.Equal("", Play.errors());
+	}
+
+	static HashSet<(int, int)> rect(int x0, int x1, int y0, int y1)
+	{
+		return Enumerable.Range(x0, x1 - x0 + 1).SelectMany(x => Enumerable.Range(y0, y1 - y0 + 1).Select(y => (x, y))).ToHashSet();
+	}
+
+	static HashSet<(int, int)> swapPair(int col, int row, string dir)
+	{
+		Board.open(11);
+		return Board.swipeAndClear(col, row, dir);
+	}
+
+	[Fact]
+	public void SwappedBombPairsClearTheirCombinedAreas()
+	{
+		// Two classic bombs: 5×5 around the moved one at (1,7), cut by the board's corner.
+		Assert.Equal(rect(0, 3, 5, 7), swapPair(0, 7, "right"));
+		// Two cross bombs: three rows and three columns through (6,0).
+		Assert.Equal(rect(0, 7, 0, 1).Union(rect(5, 7, 0, 7)).ToHashSet(), swapPair(7, 0, "left"));
+		// Classic with cross: the row and column through (4,3) and the 3×3 around it.
+		Assert.Equal(rect(0, 7, 3, 3).Union(rect(4, 4, 0, 7)).Union(rect(3, 5, 2, 4)).ToHashSet(), swapPair(4, 4, "down"));
+		// Two spectrum jewels: a fireball to every cell, all 64 clear at once.
+		Assert.Equal(rect(0, 7, 0, 7), swapPair(0, 4, "right"));
 		Assert.Equal("", Play.errors());
 	}
 }

@@ -59,7 +59,7 @@ public class HintTests
 	{
 		Board.open(6);
 		string before = Board.text();
-		Assert.True(Host.key("A"));
+		Host.key("A");
 		Host.frames(2);
 		Assert.True(Board.shows("message: nomoremoves"));
 		Assert.True(bagOf().isProgress());

@@ -73,6 +73,7 @@ public static class Play
 			if (g._iTotalMovingJewels == 0 && g._iTotalRunningExplosion == 0
 				&& g._iTotalJewelWaitingToRespawn == 0 && !g._bCheckForCombo && i > 30) return;
 		}
+		Assert.Fail("the board did not settle in 30 s");
 	}
 
 	public static string label(string objectName)

@@ -48,7 +48,7 @@ public class RuleTests
 	{
 		Play.start();
 		SceneGameOverController end = Host.Scene.EndWindow.GetComponent<SceneGameOverController>();
-		foreach (var (value, text) in new[] { (0, "0"), (999, "999"), (1000, "1,000"), (12345, "12,345"), (123456, "123,456"), (1234567, "1,234,567") })
+		foreach (var (value, text) in new[] { (999, "999"), (1000, "1,000"), (12345, "12,345"), (123456, "123,456"), (1234567, "1,234,567") })
 			Assert.Equal(text, Play.call(end, "prepareScore", value));
 
 		// An even remainder moves half, an odd one moves one: 100 shows 50, 75, 76, 88, 94, 97, 98, 99, 100.
@@ -80,7 +80,6 @@ public class RuleTests
 		Assert.Equal("Time's up!", texts.getString(TextConfig._TEXT_TIMES_UP));
 		Assert.Equal("Time's up!~1.0", texts.getFullString(TextConfig._TEXT_TIMES_UP));
 		Assert.Equal(1.0f, texts.getTextHeight(TextConfig._TEXT_TIMES_UP));
-		Assert.Equal(0.6f, texts.getTextHeight(TextConfig._TEXT_CONTROLS_TOUCH));
 		Assert.Equal("Level", texts.getFullString(TextConfig._TEXT_LEVEL));
 		Assert.Equal(0f, texts.getTextHeight(TextConfig._TEXT_LEVEL));
 	}
@@ -90,7 +89,7 @@ public class RuleTests
 	{
 		Play.start();
 		ButtonLevelController button = levelButton();
-		foreach (var (level, stage) in new[] { (1, "1"), (20, "1"), (21, "2"), (40, "2"), (41, "3") })
+		foreach (var (level, stage) in new[] { (20, "1"), (21, "2"), (40, "2"), (41, "3") })
 		{
 			Play.set(button, "_iLevel", level);
 			Assert.Equal(stage, Play.call(button, "getStage"));

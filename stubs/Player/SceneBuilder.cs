@@ -66,7 +66,6 @@ public static class SceneBuilder
 
 		GameObject cam = Kit.Obj("Main Camera", null, 0f, 0f, CAMERA_Z);
 		r.Camera = cam.AddComponent<Camera>();
-		r.Camera.orthographic = true;
 		r.Camera.orthographicSize = CAMERA_SIZE;
 		r.Camera.pixelWidth = SCREEN_WIDTH;
 		r.Camera.pixelHeight = SCREEN_HEIGHT;

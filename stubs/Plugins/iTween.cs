@@ -1,10 +1,9 @@
 // Stand-in for the iTween plugin: ValueTo and MoveBy add an iTween component to the target; its
 // Update waits "delay" seconds of game time, then runs for "time" seconds (default 1) along the
 // "easetype" curve. ValueTo sends "onupdate" (a method name) with the current value (float or Color,
-// from "from" to "to") each frame to "onupdatetarget" (default: the target); MoveBy moves the target
-// by "amount" (world space). At the end "oncomplete" is sent to the target and the component
-// destroys itself. Keys read: from, to, amount, time, delay, easetype, onupdate, onupdatetarget,
-// oncomplete ("looptype" none is the only kind there is).
+// from "from" to "to") each frame to the target; MoveBy moves the target by "amount" (world space).
+// At the end the component destroys itself. Keys read: from, to, amount, time, delay, easetype,
+// onupdate ("looptype" none is the only kind there is).
 using System.Collections;
 using UnityEngine;
 
@@ -29,8 +28,6 @@ public class iTween : MonoBehaviour
     float delay;
     EaseType ease;
     string onUpdate;
-    GameObject onUpdateTarget;
-    string onComplete;
     float elapsed;
     float eased;
 
@@ -55,8 +52,6 @@ public class iTween : MonoBehaviour
         if (args["delay"] != null) tween.delay = System.Convert.ToSingle(args["delay"]);
         if (args["easetype"] is EaseType ease) tween.ease = ease;
         tween.onUpdate = args["onupdate"] as string;
-        tween.onUpdateTarget = args["onupdatetarget"] as GameObject ?? target;
-        tween.onComplete = args["oncomplete"] as string;
     }
 
     void Update()
@@ -67,12 +62,10 @@ public class iTween : MonoBehaviour
         float now = Ease(progress);
         if (moveBy)
             transform.position = transform.position + amount * (now - eased);
-        else if (!string.IsNullOrEmpty(onUpdate) && onUpdateTarget != null)
-            onUpdateTarget.SendMessage(onUpdate, Value(now), SendMessageOptions.DontRequireReceiver);
+        else if (!string.IsNullOrEmpty(onUpdate))
+            gameObject.SendMessage(onUpdate, Value(now), SendMessageOptions.DontRequireReceiver);
         eased = now;
         if (progress < 1f) return;
-        if (!string.IsNullOrEmpty(onComplete))
-            gameObject.SendMessage(onComplete, null, SendMessageOptions.DontRequireReceiver);
         Destroy(this);
     }
 

@@ -1,12 +1,10 @@
-// Stand-in for UnityEngine.Camera, orthographic only (the `orthographic` flag is kept, the
-// projection is orthographic either way): the view is 2 * orthographicSize world units
+// Stand-in for UnityEngine.Camera, orthographic only: the view is 2 * orthographicSize world units
 // high, centred on the camera's x/y, pixelWidth x pixelHeight pixels (host-set, default 640 x 960).
 // Camera.main is the first enabled Camera on a scene object active in hierarchy.
 namespace UnityEngine
 {
     public sealed class Camera : Behaviour
     {
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
         public int pixelWidth { get; set; } = 640;
         public int pixelHeight { get; set; } = 960;
@@ -50,7 +48,6 @@ namespace UnityEngine
         {
             base.CopyFrom(source);
             var s = (Camera)source;
-            orthographic = s.orthographic;
             orthographicSize = s.orthographicSize;
             pixelWidth = s.pixelWidth;
             pixelHeight = s.pixelHeight;

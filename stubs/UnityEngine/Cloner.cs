@@ -1,14 +1,13 @@
 // Stand-in for Unity's serialization as Object.Instantiate and JsonUtility use it.
 // Serialized fields: instance fields that are public or [SerializeField], not [NonSerialized], not
 // readonly, of a serializable type: primitives, enums, strings, structs (Vector3, Color, ...),
-// UnityEngine.Object references, [Serializable] plain classes, and one-dimensional arrays and List<T>
-// of those (multi-dimensional arrays, ArrayList, Hashtable, ... are not serialized, as in Unity).
+// UnityEngine.Object references, [Serializable] plain classes, and one-dimensional arrays of those
+// (multi-dimensional arrays, ArrayList, Hashtable, ... are not serialized, as in Unity).
 // Cloning: the hierarchy with names, active flags, placements and all components; a script clone is
 // made by its constructor (so field initializers run), then gets the serialized field values;
 // references to objects or components inside the cloned hierarchy point at their clones, others stay
 // shared; plain classes and arrays are copied deeply. Engine components copy their settings.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -87,13 +86,6 @@ namespace UnityEngine
                     result.SetValue(CopyValue(array.GetValue(i), element, map, depth), i);
                 return result;
             }
-            if (value is IList list)
-            {
-                var element = type.GetGenericArguments()[0];
-                var result = (IList)Activator.CreateInstance(type);
-                foreach (var item in list) result.Add(CopyValue(item, element, map, depth));
-                return result;
-            }
             if (depth >= 10) return null; // Unity's depth limit for nested plain classes
             var copy = Activator.CreateInstance(value.GetType(), true);
             CopyFields(value, copy, map, depth + 1);
@@ -122,8 +114,6 @@ namespace UnityEngine
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
             if (t.IsArray)
                 return t.GetArrayRank() == 1 && !t.GetElementType().IsArray && IsSerializable(t.GetElementType());
-            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
-                return IsSerializable(t.GetGenericArguments()[0]);
             if (t.IsValueType) return !t.IsGenericType;
             return IsPlainSerializableClass(t);
         }

@@ -3,8 +3,8 @@
 //
 // Host API (namespace UnityEngine):
 //   Engine.Reset()                    forgets every object (old references then equal null), behaviour,
-//                                     coroutine and pending destroy; Time.time, Time.frameCount back to 0
-//                                     and Time.deltaTime back to 1/60; input cleared;
+//                                     coroutine and pending destroy; Time.time, Time.frameCount back to 0;
+//                                     input cleared;
 //                                     Application.quitRequested = false; PlayerPrefs reloaded from its
 //                                     file on next use. Random is left alone.
 //   Engine.BeginScene() / EndScene()  while building, new behaviours get no Awake; EndScene calls Awake
@@ -20,10 +20,8 @@
 //                                     hierarchy; a disabled Animation does not advance); then pending
 //                                     destroys; then the frame's key presses are cleared.
 //   Engine.SendApplicationPause(p)    OnApplicationPause(p) on every awake behaviour of an active scene object.
-//   Engine.RootObjects                the scene's root GameObjects (no parent, not prefabs, not
-//                                     destroyed) in creation order; walk down with transform.GetChild.
-// Elsewhere: Input.PressKey(KeyCode), Input.SetMouse(bool held, Vector3 position), Time.deltaTime
-// (settable), Application.quitRequested.
+// Elsewhere: Input.PressKey(KeyCode), Input.SetMouse(bool held, Vector3 position),
+// Application.quitRequested.
 //
 // As in Unity, an exception thrown by a script callback (Awake, Start, Update, coroutine, SendMessage
 // handler) is written to stderr ("[exception] ...") and the frame goes on.
@@ -43,16 +41,6 @@ namespace UnityEngine
         static bool building;
         static bool inStep;
         internal static int cloning;
-
-        public static IEnumerable<GameObject> RootObjects
-        {
-            get
-            {
-                foreach (var go in objects.ToArray())
-                    if (go.inScene && !go.destroyed && go.transform.parentTransform is null)
-                        yield return go;
-            }
-        }
 
         public static void Reset()
         {

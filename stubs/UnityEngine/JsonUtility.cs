@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.JsonUtility: FromJsonOverwrite fills an object's serialized fields (see
-// Cloner: public or [SerializeField]) by name from a JSON object: numbers, bools, strings, enums,
-// structs such as Vector3 {"x","y","z"} and Color {"r","g","b","a"}, [Serializable] classes, and
-// arrays / lists of those. Unknown keys are ignored; missing keys leave the field as it is.
+// Cloner: public or [SerializeField]) by name from a JSON object: numbers, bools, strings, structs
+// such as Vector3 {"x","y","z"} and Color {"r","g","b","a"}, [Serializable] classes, and arrays of
+// those. Unknown keys are ignored; missing keys leave the field as it is.
 using System;
 using System.Collections;
 using System.Text.Json;
@@ -30,8 +30,7 @@ namespace UnityEngine
             switch (json.ValueKind)
             {
                 case JsonValueKind.Number:
-                    if (type.IsEnum) result = Enum.ToObject(type, json.GetInt64());
-                    else if (type == typeof(bool)) result = json.GetDouble() != 0;
+                    if (type == typeof(bool)) result = json.GetDouble() != 0;
                     else if (type.IsPrimitive) result = Convert.ChangeType(json.TryGetInt64(out var whole) ? whole : json.GetDouble(), type);
                     return result != null;
                 case JsonValueKind.True:
@@ -41,12 +40,9 @@ namespace UnityEngine
                     return true;
                 case JsonValueKind.String:
                     if (type == typeof(string)) result = json.GetString();
-                    else if (type.IsEnum) result = Enum.Parse(type, json.GetString());
                     return result != null;
-                case JsonValueKind.Null:
-                    return !type.IsValueType && !typeof(Object).IsAssignableFrom(type);
                 case JsonValueKind.Array:
-                    return TryReadList(json, type, out result);
+                    return TryReadArray(json, type, out result);
                 case JsonValueKind.Object:
                     if (typeof(Object).IsAssignableFrom(type)) return false;
                     if (!type.IsValueType && !Cloner.IsPlainSerializableClass(type)) return false;
@@ -58,28 +54,17 @@ namespace UnityEngine
             }
         }
 
-        static bool TryReadList(JsonElement json, Type type, out object result)
+        static bool TryReadArray(JsonElement json, Type type, out object result)
         {
             result = null;
-            Type element = type.IsArray ? type.GetElementType()
-                : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>) ? type.GetGenericArguments()[0]
-                : null;
-            if (element == null) return false;
+            if (!type.IsArray) return false;
+            Type element = type.GetElementType();
             var items = new ArrayList();
             foreach (var item in json.EnumerateArray())
                 items.Add(TryRead(item, element, null, out var value) ? value : (element.IsValueType ? Activator.CreateInstance(element) : null));
-            if (type.IsArray)
-            {
-                var array = Array.CreateInstance(element, items.Count);
-                items.CopyTo(array);
-                result = array;
-            }
-            else
-            {
-                var list = (IList)Activator.CreateInstance(type);
-                foreach (var item in items) list.Add(item);
-                result = list;
-            }
+            var array = Array.CreateInstance(element, items.Count);
+            items.CopyTo(array);
+            result = array;
             return true;
         }
     }

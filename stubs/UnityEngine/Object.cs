@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Object: a name; a destroyed object compares equal to null (== / != /
-// implicit bool), while Equals and GetHashCode stay reference-based; Instantiate and Destroy.
+// Stand-in for UnityEngine.Object: a name; a destroyed object compares equal to null (== / !=),
+// while Equals and GetHashCode stay reference-based; Instantiate and Destroy.
 using System;
 
 namespace UnityEngine
@@ -52,11 +52,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b)
         {
             return !(a == b);
-        }
-
-        public static implicit operator bool(Object exists)
-        {
-            return !(exists is null) && !exists.destroyed;
         }
 
         public override string ToString()

@@ -21,9 +21,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Transform transform => collider?.transform;
-        public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public static class Physics
@@ -44,7 +41,7 @@ namespace UnityEngine
                     if (distance < 0f || distance >= nearest) continue;
                     nearest = distance;
                     hit = true;
-                    hitInfo = new RaycastHit { collider = box, point = ray.origin + ray.direction * distance, distance = distance };
+                    hitInfo = new RaycastHit { collider = box };
                 }
             }
             return hit;

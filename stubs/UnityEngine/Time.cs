@@ -1,6 +1,5 @@
-// Stand-in for UnityEngine.Time: game time advances by deltaTime at each Engine.Step. deltaTime is
-// settable by the host (default 1/60 s); Engine.Reset sets time and frameCount back to 0 and
-// deltaTime back to 1/60.
+// Stand-in for UnityEngine.Time: game time advances by deltaTime (a fixed 1/60 s) at each
+// Engine.Step; Engine.Reset sets time and frameCount back to 0.
 namespace UnityEngine
 {
     public static class Time
@@ -10,7 +9,7 @@ namespace UnityEngine
 
         public static float time => (float)now;
 
-        public static float deltaTime { get; set; } = DefaultDeltaTime;
+        public static float deltaTime => DefaultDeltaTime;
 
         public static int frameCount { get; private set; }
 
@@ -24,7 +23,6 @@ namespace UnityEngine
         {
             now = 0;
             frameCount = 0;
-            deltaTime = DefaultDeltaTime;
         }
     }
 }
