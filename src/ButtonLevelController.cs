@@ -118,10 +118,9 @@ public class ButtonLevelController : MonoBehaviour
     }
 
     public void reload() {
-        _confLevel = _config.loadLevelWithPath(getSelectedLevel());
-
         // The label is parsed again, since its text may have changed since Start.
         int.TryParse(_fntLvlNum.Text, out _iLevel);
+        _confLevel = _config.loadLevelWithPath(getSelectedLevel());
         _iScore = PlayerPrefs.GetInt("level" + _iLevel);
         _bIsUnlocked = ((_iScore > 0) ? true : false);
 

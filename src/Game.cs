@@ -122,11 +122,11 @@ public class Game  : MonoBehaviour
 
     }
     void Update(){
-        if(Input.GetKeyDown(KeyCode.A)){
-            playReshuffle();
-        }
         if(!updateApplication()){
             return;
+        }
+        if(Input.GetKeyDown(KeyCode.A)){
+            playReshuffle();
         }
         if(_bEnable){
             switch(_iActualGameState){
@@ -189,11 +189,9 @@ public class Game  : MonoBehaviour
         if(_confGame._bLineControlls){
 
         } else {
-            // New touch input is read only while no finger is down.
+            // inputGameTouch reads the first finger, and resets the input when none is down.
             if (_bControlsTouch) {
-                if ( Input.touchCount == 0 ) {
-                    updateTouchControls();
-                }
+                updateTouchControls();
             } else {
                 updateMouseControls();
             }
@@ -455,8 +453,8 @@ public class Game  : MonoBehaviour
         _confLevel.clearAllData();
         _scrTmpSelected = null;
         _scrTmpSwapped = null;
-        Destroy(_swapEffect[0]);
-        Destroy(_swapEffect[1]);
+        Destroy(_swapEffect[0].gameObject);
+        Destroy(_swapEffect[1].gameObject);
         _bEnable = false;
         reserVar();
     }
@@ -702,7 +700,7 @@ public class Game  : MonoBehaviour
     /// before vertical.
     /// </summary>
     private void inputGameTouch(){
-        if(_eInputState <= InputState.free){
+        if(_eInputState <= InputState.selected){
             if(Input.touchCount > _confGame._iStartValue){
                 Touch tTouch = Input.GetTouch(_confGame._iStartValue);
                 if(tTouch.phase == TouchPhase.Began){

@@ -232,8 +232,6 @@ public class Jewel : MonoBehaviour
             case Jewel.JewelState.wait:
                 break;
             default:
-                updateJewelBonusAnimation();
-                updateJewelBehaviour();
                 break;
         }
     }
@@ -791,7 +789,7 @@ public class Jewel : MonoBehaviour
                     break;
                 }
 
-                if (_gameController.isPossibleGamePosition(_iX, i + 1))
+                if (_gameController.isPossibleGamePosition(iX, i + 1))
                 {
                     if (_gameController.getAllJewels()[iX, i + 1] != null &&
                         _gameController.getAllJewels()[iX, i + 1].isEnable())
@@ -1163,6 +1161,7 @@ public class Jewel : MonoBehaviour
     private void playGlowAnimation()
     {
         _bGlowAnim = true;
+        _sprGlowJewel.transform.eulerAngles = Vector3.zero;
         _sprGlowJewel.transform.localScale = new Vector3(0f, 0f, 1f);
         _rendererGlow.enabled = true;
     }

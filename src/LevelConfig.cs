@@ -523,16 +523,16 @@ public class LevelConfig : MonoBehaviour
 				_tk2dSprite.spriteCollection = _tk2dSpriteCollection;
 
 				// Types up to _iColors are used as they are. Larger types are replaced by a random
-				// type from 0 to 5, since the int Range excludes 6. The new type is redrawn until
-				// it differs from the previously placed jewel, so two neighbours in scan order
-				// never repeat.
+				// type from 0 to _iColors - 1, since the int Range excludes its maximum. The new
+				// type is redrawn until it differs from the previously placed jewel, so two
+				// neighbours in scan order never repeat.
 				if (_iType <= _iColors) {                                   
 						_tk2dSprite.spriteId = _tk2dSpriteCollection.GetSpriteIdByName(_confGame._sGameObjectName + _iType);
 						_iLastJewelType = _iType;
 				} else {
-						_iType = UnityEngine.Random.Range(0, 6);
+						_iType = UnityEngine.Random.Range(0, _iColors);
 						while (_iType == _iLastJewelType)
-								_iType = UnityEngine.Random.Range(0, 6);
+								_iType = UnityEngine.Random.Range(0, _iColors);
 						_iLastJewelType = _iType;
 						_tk2dSprite.spriteId = _tk2dSpriteCollection.GetSpriteIdByName(_confGame._sGameObjectName + _iType);
 				}
@@ -615,12 +615,12 @@ public class LevelConfig : MonoBehaviour
 				// The grid is centred on the origin. When the column count divides evenly by
 				// _iMultiplicator, the offset uses the whole count plus a part-tile correction.
 				// Otherwise it uses the count minus _iDefIntVal. All divisions are integer
-				// divisions. This overload does not multiply by _v3Scale.x, while getPositionY
-				// does scale by _v3Scale.y.
+				// divisions. The result is scaled by _v3Scale.x, as getPositionY scales by
+				// _v3Scale.y.
 				if(_iTOTAL_COLS % _confGame._iMultiplicator == _confGame._iStartValue)
-						return (-(_iTOTAL_COLS/_confGame._iMultiplicator) + _iX)*_confGame._fTileWidth + _confGame._fTileWidth/_confGame._iMultiplicator;        
+						return ((-(_iTOTAL_COLS/_confGame._iMultiplicator) + _iX)*_confGame._fTileWidth + _confGame._fTileWidth/_confGame._iMultiplicator) * _confGame._v3Scale.x;        
 	
-				return (-((_iTOTAL_COLS- _confGame._iDefIntVal) /_confGame._iMultiplicator) + _iX) * _confGame._fTileWidth;                
+				return (-((_iTOTAL_COLS- _confGame._iDefIntVal) /_confGame._iMultiplicator) + _iX) * _confGame._fTileWidth * _confGame._v3Scale.x;                
 		}
 		/// <summary>
 		/// Float version for positions between cells. Its result is scaled by _v3Scale.x.

@@ -102,13 +102,13 @@ public class MessageController : MonoBehaviour
     {
         _iType = _type;
         _iActualPlayingMess = _type;
-        _bIsActive = true;
         setSprite(_type);
         Activate();
         _cDefaultColor = _tk2dSprite.color;
-        // Must follow setSprite and Activate: it clears _bIsActive and takes this type out of the
-        // queue, so the next queued message waits until the 2-second deactivation ends.
+        // Must follow setSprite and Activate: it takes this type out of the queue. _bIsActive is set
+        // after it, so the next queued message waits until the 2-second deactivation ends.
         reset();
+        _bIsActive = true;
 
         Hashtable args = new Hashtable();
         // An even roll spins in from -180 degrees, an odd one from +180, so the direction varies

@@ -477,8 +477,10 @@ public class SceneGameController : MonoBehaviour
 				_fStarDimensionTmpX -= _fStarDimensionTmpX % _iScoreDivisor;
 			}
 		}
-		else if(_fStarDimensionTmpX < 0) 
+		else if(_fStarDimensionTmpX < 0 && _iScore >= _configLevel._iMaxScore) 
 		{
+			// Past the top threshold no band sets a target, so the bar fills. A lower band whose
+			// scale gives less than the bar already shows leaves the bar as it is.
 			_fStarDimensionX = 240;
 			
 			if(_fStarDimensionX >= 240 && !_bStar3WasPlayed)
@@ -882,7 +884,7 @@ public class SceneGameController : MonoBehaviour
 	// verifies the score when the moves end
 	private void checkEarnedScore()
 	{
-		if(_iScore > _configLevel._iMaxScore)
+		if(_iScore >= _configLevel._iMaxScore)
 		{
 			if(_iMoves > 0)
 			{
@@ -897,7 +899,7 @@ public class SceneGameController : MonoBehaviour
 				setFinalPropery(3, GameState.win);
 			}
 		}
-		else if(_iScore > _configLevel._iMidScore)
+		else if(_iScore >= _configLevel._iMidScore)
 		{
 			if(_iMoves > 0)
 			{
@@ -905,14 +907,14 @@ public class SceneGameController : MonoBehaviour
 			}
 			else if(_game.happyMomentBombExists())
 			{
-				setFinalPropery(3, GameState.happy);
+				setFinalPropery(2, GameState.happy);
 			}
 			else
 			{
-				setFinalPropery(3, GameState.win);
+				setFinalPropery(2, GameState.win);
 			}
 		}
-		else if(_iScore > _configLevel._iMinScore)
+		else if(_iScore >= _configLevel._iMinScore)
 		{
 			if(_iMoves > 0)
 			{
@@ -920,11 +922,11 @@ public class SceneGameController : MonoBehaviour
 			}
 			else if(_game.happyMomentBombExists())
 			{
-				setFinalPropery(3, GameState.happy);
+				setFinalPropery(1, GameState.happy);
 			}
 			else
 			{
-				setFinalPropery(3, GameState.win);
+				setFinalPropery(1, GameState.win);
 			}
 		}
 		else

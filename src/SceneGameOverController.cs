@@ -267,16 +267,16 @@ public class SceneGameOverController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Puts commas in at fixed places chosen by the value's size. Example: 12345 gives "12,345" and
-	/// 1000000 gives "1,000,000". Values below 1000 come back unchanged.
+	/// Puts commas in at places chosen by the value's size. Example: 12345 gives "12,345" and
+	/// 10000000 gives "10,000,000". Values below 1000 come back unchanged.
 	/// </summary>
 	string prepareScore(int _iValue){
 		string _sScore		= string.Empty + _iValue;
 		int _iScoreCounter	= _sScore.Length / 3;
 
 		if (_iValue >= 1000000) {
-			_sScore = _sScore.Insert (1, ",");
-			_sScore = _sScore.Insert (5, ",");
+			_sScore = _sScore.Insert (_sScore.Length - 6, ",");
+			_sScore = _sScore.Insert (_sScore.Length - 3, ",");
 		} else if (_iValue >= 100000) {
 			_sScore = _sScore.Insert (3, ",");
 		} else if (_iValue >= 10000) {
@@ -430,12 +430,12 @@ public class SceneGameOverController : MonoBehaviour {
 				_iTmpStar++;
 			} else if (_iTmpStar == 2) {
 				_animStar2.Play();
-				StartCoroutine (playStarEfect(_psStarStars2, _animStar1.clip.length));
+				StartCoroutine (playStarEfect(_psStarStars2, _animStar2.clip.length));
 				playSound(_audioStar2, _sounds._Star2);
 				_iTmpStar++;
 			} else if (_iTmpStar == 3) {
 				_animStar3.Play();
-				StartCoroutine (playStarEfect(_psStarStars3, _animStar1.clip.length));
+				StartCoroutine (playStarEfect(_psStarStars3, _animStar3.clip.length));
 				playSound(_audioStar3, _sounds._Star3);
 				_iTmpStar++;
 			}

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -214,8 +215,9 @@ public class TextConfig : MonoBehaviour
     }
 
     /// <summary>
-    /// Reads the number after '~' as a text height. "Score~1.5" gives 1.5, and an entry without '~'
-    /// or with a non-numeric part gives 0.
+    /// Reads the number after '~' as a text height, with a dot as the decimal mark whatever the
+    /// device's culture. "Score~1.5" gives 1.5, and an entry without '~' or with a non-numeric part
+    /// gives 0.
     /// </summary>
     public float getTextHeight(int _iTmpIdx) {
         float _fHeight = 0;
@@ -225,7 +227,7 @@ public class TextConfig : MonoBehaviour
         if(!_iTmpIdx.Equals("NaN")) {
             string[] _sTemp = _sTmp.Split('~');
             if(_sTemp.Length > 1)
-                float.TryParse(_sTemp[1].ToString(), out _fHeight);
+                float.TryParse(_sTemp[1].ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out _fHeight);
         }
         return _fHeight;
     }

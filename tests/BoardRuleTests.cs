@@ -3,6 +3,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 public class BoardRuleTests
@@ -77,7 +78,7 @@ public class BoardRuleTests
 	}
 
 	[Fact]
-	public void StarThresholdsCountTheExactScoreOnlyInMovesAndTime()
+	public void StarThresholdsCountTheExactScoreInEveryMode()
 	{
 		Board.open(6);   // stars at 500/1000/1500
 		SceneGameController c = Play.controller();
@@ -97,12 +98,46 @@ public class BoardRuleTests
 		Assert.Equal("play", end("checkMoves", 1500, 1).Split(' ')[0]);
 		Assert.Equal("lose 0", end("chcekTime", 499, 0));   // the clock is at 0
 		Assert.Equal("win 1", end("chcekTime", 500, 0));
-		// Blocks, downfall and escape: the score must pass the threshold.
-		Assert.Equal("lose 0", end("checkEarnedScore", 500, 0));
-		Assert.Equal("win", end("checkEarnedScore", 501, 0).Split(' ')[0]);
-		Assert.Equal("happy 1", end("checkEarnedScore", 501, 3));
-		Assert.Equal("happy 2", end("checkEarnedScore", 1001, 3));
-		Assert.Equal("happy 3", end("checkEarnedScore", 1501, 3));
+		// Blocks, downfall and escape, once the goal is met.
+		Assert.Equal("lose 0", end("checkEarnedScore", 499, 0));
+		Assert.Equal("win 1", end("checkEarnedScore", 500, 0));
+		Assert.Equal("win 2", end("checkEarnedScore", 1000, 0));
+		Assert.Equal("win 3", end("checkEarnedScore", 1500, 0));
+		Assert.Equal("happy 1", end("checkEarnedScore", 500, 3));
+		Assert.Equal("happy 2", end("checkEarnedScore", 1000, 3));
+		Assert.Equal("happy 3", end("checkEarnedScore", 1500, 3));
+		Assert.Equal("", Play.errors());
+	}
+
+	[Fact]
+	public void RespawnFillsACellUnderAHoleFromAnyColumn()
+	{
+		Board.open(1);   // the top corners of level 1 are holes
+		Jewel[,] j = Play.game().getAllJewels();
+		j[0, 6].setEnable(false);
+		Jewel piece = j[3, 3];
+		Assert.True(piece.prepareNewPositionWithoutWrap());
+		Assert.Equal((0, 6), (piece._iX, piece._iY));
+		Assert.Equal("", Play.errors());
+	}
+
+	[Fact]
+	public void StarBarFillsOnlyAtTheTopThreshold()
+	{
+		Board.open(6);   // stars at 500/1000/1500
+		SceneGameController c = Play.controller();
+		Play.game().getLevelProp()._iMidScore = 1400;   // the second band's scale is narrower
+		float bar(int score)
+		{
+			Play.set(c, "_iScore", score);
+			Host.frames(20);
+			return (float)Play.field(c, "_fStarDimensionX");
+		}
+		Assert.Equal(83f, bar(498));
+		Assert.Equal(83f, bar(500));
+		Assert.False((bool)Play.field(c, "_bStar3WasPlayed"));
+		Assert.Equal(240f, bar(1500));
+		Assert.True((bool)Play.field(c, "_bStar3WasPlayed"));
 		Assert.Equal("", Play.errors());
 	}
 
@@ -121,6 +156,9 @@ public class BoardRuleTests
 		level._iTOTAL_ROWS = 6;
 		Assert.Equal((-2f, 0f, 2f), (level.getPositionX(0), level.getPositionX(2), level.getPositionX(4)));
 		Assert.Equal((-2.5f, 2.5f), (level.getPositionY(0), level.getPositionY(5)));
+		GameObject.Find("ConfigManager").GetComponent<GameConfig>()._v3Scale = new Vector3(2f, 2f, 1f);
+		Assert.Equal((-4f, 4f), (level.getPositionX(0), level.getPositionX(4)));
+		Assert.Equal((-5f, 5f), (level.getPositionY(0), level.getPositionY(5)));
 		Assert.Equal("", Play.errors());
 	}
 
@@ -167,6 +205,12 @@ public class BoardRuleTests
 		Assert.Equal("0", after(3));
 		Host.frames(1);
 		Assert.True(Board.shows("message: excellent"));
+		// One queued while another shows waits for its two seconds.
+		Assert.Equal("1", after(3));
+		Host.frames(1);
+		Assert.True(Board.shows("message: excellent"));
+		Host.wait(2.1f);
+		Assert.True(Board.shows("message: great"));
 		Assert.Equal("", Play.errors());
 	}
 

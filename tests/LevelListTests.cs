@@ -21,6 +21,11 @@ public class LevelListTests
 		Play.click("1.BtnPlay");
 		Play.key("Escape");
 		Assert.Equal("screens: menu", Play.screen());
+		// A label changed since Start: its stars follow the level it names now (3: 500/1500/2500).
+		PlayerPrefs.SetInt("level3", 1300);
+		Host.Scene.Levels.transform.GetChild(3).GetComponent<ButtonLevelController>()._goLevelNum.GetComponent<EasyFontTextMesh>().Text = "3";
+		Play.click("1.BtnPlay");
+		Assert.Contains("levels: 1 stars 3, 2 stars 0, 3 stars 1, 3 stars 1, 5 locked", Host.show());
 		Assert.Equal("", Play.errors());
 	}
 

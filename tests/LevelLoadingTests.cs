@@ -1,4 +1,5 @@
-// The level loading calls: from a level's JSON text, from its file, and a missing level path.
+// The level loading calls: from a level's JSON text, from its file, and a missing level path; the
+// filled layer's random jewels.
 using System;
 using System.IO;
 using UnityEngine;
@@ -25,6 +26,21 @@ public class LevelLoadingTests
 		Assert.Equal((1000, 2000, 3000), (level._iMinScore, level._iMidScore, level._iMaxScore));
 
 		Assert.Null(manager.GetComponent<ConfigManager>().loadLevelWithPath("1/levels99"));
+		Assert.Equal("", Play.errors());
+	}
+
+	[Fact]
+	public void FilledLayerDrawsRandomJewelsFromTheLevelsColoursOnly()
+	{
+		Board.open(1);   // 5 colours; type 6 is random
+		Game game = Play.game();
+		LevelConfig level = game.getLevelProp();
+		GameObject layer = new GameObject("FilledLayer");
+		tk2dStaticSpriteBatcher batcher = layer.AddComponent<tk2dStaticSpriteBatcher>();
+		level.createFilledLayer(layer, game._tk2dSpriteCollection);
+		int sixth = game._tk2dSpriteCollection.GetSpriteIdByName(GameObject.Find("ConfigManager").GetComponent<GameConfig>()._sGameObjectName + 5);
+		Assert.Equal(64, batcher.batchedSprites.Length);
+		Assert.DoesNotContain(batcher.batchedSprites, s => s.spriteId == sixth);
 		Assert.Equal("", Play.errors());
 	}
 }

@@ -1,6 +1,7 @@
 // Test helpers: each test starts the Player's own scene with its own PlayerPrefs file, language
 // and random seed, then drives it with the Player's commands (Host.*).
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -12,13 +13,14 @@ public static class Play
 {
 	static StringWriter _errors;
 
-	/// <summary>A fresh scene: empty saved data, the language of LANG, a fixed seed, one frame.</summary>
+	/// <summary>A fresh scene: empty saved data, the language and culture of LANG, a fixed seed, one frame.</summary>
 	public static void start(string lang = "en_US", int seed = 1)
 	{
 		string prefs = Path.Combine(Path.GetTempPath(), "jewel-tests-prefs.json");
 		File.Delete(prefs);
 		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefs);
 		Environment.SetEnvironmentVariable("LANG", lang);
+		CultureInfo.CurrentCulture = new CultureInfo(lang.Replace('_', '-'));
 		_errors = new StringWriter();
 		Console.SetError(_errors);
 		UnityEngine.Random.InitState(seed);

@@ -20,6 +20,7 @@ public class TextsTests
 		Play.settle();
 		Play.click("BtnRules");
 		Assert.Equal(rules, Play.label("RulesTitle"));
+		Assert.Equal(1.2f, Play.get<EasyFontTextMesh>("RulesTitle").Size);   // "~1.2", whatever the device's decimal mark
 		Assert.Equal("", Play.errors());
 	}
 }

@@ -18,9 +18,6 @@ public static class Host
 	/// <summary>Starts the player: a new scene, its Awake calls, and one frame.</summary>
 	public static void start()
 	{
-		// Numbers in the data ("~1.2" text heights) are read as the Unity player reads them,
-		// whatever the machine's locale.
-		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Engine.Reset();
 		Engine.BeginScene();
 		Scene = SceneBuilder.Build();
