@@ -299,6 +299,15 @@ public class Game  : MonoBehaviour
     }
     public void restart(){
         _iActualGameState = _STATE_INIT;
+        // What a pause left running ends before reserVar clears the totals: explosions count
+        // themselves down now, not on the new board, and a reshuffle puts its bag away.
+        foreach(JewelExplosion _explosion in _scrGameObjExplosion){
+            if(_explosion != null && _explosion._bEnable) _explosion.resetExplosion();
+        }
+        if(_scrReshuffleController.isProgress()){
+            _scrReshuffleController.init(this);
+            _scrReshuffleController._goBag.GetComponent<Animation>().Play("bagScaleDown");
+        }
         reserVar();
         restartActiveGameWorld();
         transform.localScale = Vector3.zero;
@@ -1668,6 +1677,7 @@ public class Game  : MonoBehaviour
          _scrGameObj[_iX, _iY].setBombByBonus(_iNewBonus);
         if(_bPlayExplosion){
             _scrGameObjExplosion[_iX, _iY].playExplosion(JewelExplosion.ExplosionType.around, _scrGameObj[_iX, _iY]._iType , true, 720 , (_iX % 2 == 0));
+            _scrSceneController.incScore(720);
         }
         for(int i= _iX-1; i < _iX+2; i++){
             for(int n = _iY-1; n < _iY+2; n++){

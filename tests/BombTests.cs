@@ -1,4 +1,5 @@
-// Bombs on level 6: each kind made by its match, then set off; the camera shakes on an explosion.
+// Bombs on level 6: each kind made by its match, then set off; a bomb moved into a new bomb's line
+// goes off; the camera shakes on an explosion.
 // Bomb pairs on level 11 (8×8): a classic pair top left, a cross pair bottom right, a classic above
 // a cross in column 4, two spectrum jewels at the left of row 4; two bombs swapped go off together.
 using System.Collections.Generic;
@@ -54,6 +55,18 @@ public class BombTests
 		threes.Add((2, 5));
 		Assert.Equal(threes, Board.empties());
 		Assert.Empty(Board.ofType(3));
+		Assert.Equal("", Play.errors());
+	}
+
+	[Fact]
+	public void ClassicBombMovedIntoFourInARowScoresItsBlast()
+	{
+		Board.open(6);
+		Jewel[,] j = Board.paint((0, 0), (1, 0), (3, 0), (2, 1));
+		j[2, 1]._iBonus = 10;
+		Board.swipe(2, 1, "down");                  // row 0: 9 9 9C 9
+		Play.settle();
+		Assert.Equal("840", Play.label("Score"));   // the blast's 720 and the line's 120
 		Assert.Equal("", Play.errors());
 	}
 

@@ -7,7 +7,7 @@ using Xunit;
 public class EndWindowTests
 {
 	/// <summary>Swipes the first jewel whose swap with its right or upper neighbour makes a match.</summary>
-	static bool swipeAMatch()
+	internal static bool swipeAMatch()
 	{
 		int[,] t = Board.types();
 		for (int y = 0; y < t.GetLength(1); y++)

@@ -88,7 +88,7 @@ public class GameScreenTests
 		Play.level(1);
 		// Seed 1's board: row 4 holds 4 2 0 0 3 0 4 0; swapping columns 4 and 5 lines up three 0s.
 		Assert.True(Host.swipe(4, 4, "right"));
-		Play.settle();
+		Host.frames(12);   // paused while the match explodes
 		Assert.Equal(19, Play.controller().getRemainingMoves());
 		Assert.True(Play.controller().getScore() > 0);
 		Play.click("BtnPause");
@@ -101,6 +101,8 @@ public class GameScreenTests
 		Assert.Equal("0", Play.label("Score"));
 		Assert.Equal("20", Play.label("MovesLeft"));
 		Assert.False(Board.hasRun(Board.types()));
+		Assert.True(EndWindowTests.swipeAMatch());   // the new board plays on
+		Assert.Equal(19, Play.controller().getRemainingMoves());
 		Assert.Equal("", Play.errors());
 	}
 

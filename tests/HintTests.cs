@@ -46,6 +46,13 @@ public class HintTests
 		Assert.True(Board.shows("message: nomoremoves"));
 		ReshuffleController bag = bagOf();
 		Assert.True(bag.isProgress());
+		// Restarted while the bag closes on the jewels, the level reshuffles again.
+		Host.frames(40);
+		Assert.Equal("close", Play.field(bag, "_eActualState").ToString());
+		Play.click("BtnPause");
+		Play.click("BtnRestart");
+		Play.click("WindowGoal");
+		Assert.True(bag.isProgress());
 		Assert.True(Board.until(() => !bag.isProgress()));
 		Play.settle();
 		Assert.NotEqual(stuck, Board.text());
