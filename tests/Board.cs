@@ -1,6 +1,6 @@
 // Helpers for the board tests: open a fixed-type test level (tests/Levels/levels<n>.json), read
-// the board as a user sees it, run frames until something shows, and paint jewel types for the
-// rule tests.
+// the board as a user sees it, run frames until something shows, make the first matching swap,
+// and paint jewel types for the rule tests.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -127,6 +127,27 @@ static class Board
 			for (int y = 0; y < h; y++)
 				if ((x + 2 < w && t[x + 1, y] == t[x, y] && t[x + 2, y] == t[x, y])
 					|| (y + 2 < h && t[x, y + 1] == t[x, y] && t[x, y + 2] == t[x, y])) return true;
+		return false;
+	}
+
+	/// <summary>Swipes the first jewel whose swap with its right or upper neighbour makes a match.</summary>
+	public static bool swipeAMatch()
+	{
+		int[,] t = types();
+		for (int y = 0; y < t.GetLength(1); y++)
+			for (int x = 0; x < t.GetLength(0); x++)
+				for (int up = 0; up < 2; up++)
+				{
+					int x2 = x + 1 - up, y2 = y + up;
+					if (x2 >= t.GetLength(0) || y2 >= t.GetLength(1) || t[x, y] < 0 || t[x2, y2] < 0) continue;
+					(t[x, y], t[x2, y2]) = (t[x2, y2], t[x, y]);
+					bool match = hasRun(t);
+					(t[x, y], t[x2, y2]) = (t[x2, y2], t[x, y]);
+					if (!match) continue;
+					Assert.True(Host.swipe(x, y, up == 1 ? "up" : "right"), Host.LastError);
+					Play.settle();
+					return true;
+				}
 		return false;
 	}
 }

@@ -6,34 +6,13 @@ using Xunit;
 
 public class EndWindowTests
 {
-	/// <summary>Swipes the first jewel whose swap with its right or upper neighbour makes a match.</summary>
-	internal static bool swipeAMatch()
-	{
-		int[,] t = Board.types();
-		for (int y = 0; y < t.GetLength(1); y++)
-			for (int x = 0; x < t.GetLength(0); x++)
-				for (int up = 0; up < 2; up++)
-				{
-					int x2 = x + 1 - up, y2 = y + up;
-					if (x2 >= t.GetLength(0) || y2 >= t.GetLength(1) || t[x, y] < 0 || t[x2, y2] < 0) continue;
-					(t[x, y], t[x2, y2]) = (t[x2, y2], t[x, y]);
-					bool match = Board.hasRun(t);
-					(t[x, y], t[x2, y2]) = (t[x2, y2], t[x, y]);
-					if (!match) continue;
-					Assert.True(Host.swipe(x, y, up == 1 ? "up" : "right"), Host.LastError);
-					Play.settle();
-					return true;
-				}
-		return false;
-	}
-
 	[Fact]
 	public void WonLevelSavesTheBestScoreUnlocksTheNextAndShowsItsStars()
 	{
 		Play.start(seed: 1);
 		Play.level(1);
 		SceneGameController game = Play.controller();
-		while (game.getRemainingMoves() > 0) Assert.True(swipeAMatch(), "no swap makes a match");
+		while (game.getRemainingMoves() > 0) Assert.True(Board.swipeAMatch(), "no swap makes a match");
 		for (int i = 0; i < 60 && Play.screen() != "screens: end window"; i++) Host.wait(0.5f);
 		Host.wait(3f); // the score rolls up and the stars come in one by one
 		int score = game.getScore();

@@ -101,7 +101,7 @@ public class GameScreenTests
 		Assert.Equal("0", Play.label("Score"));
 		Assert.Equal("20", Play.label("MovesLeft"));
 		Assert.False(Board.hasRun(Board.types()));
-		Assert.True(EndWindowTests.swipeAMatch());   // the new board plays on
+		Assert.True(Board.swipeAMatch());   // the new board plays on
 		Assert.Equal(19, Play.controller().getRemainingMoves());
 		Assert.Equal("", Play.errors());
 	}
